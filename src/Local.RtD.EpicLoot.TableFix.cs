@@ -13,7 +13,7 @@ using UnityEngine;
 /// After piece registration, restores EpicLoot's Enchanting Table to the
 /// Hammer build menu (Crafting category) with its usage restriction cleared.
 /// </summary>
-[BepInPlugin("local.rtd.epicloot.tablefix", "RtD + EpicLoot Enchanting Table Visibility Fix", "0.1.0")]
+[BepInPlugin(PluginGuid, PluginName, PluginVersion)]
 [BepInDependency(Jotunn.Main.ModGuid)]
 [BepInDependency("randyknapp.mods.epicloot", BepInDependency.DependencyFlags.SoftDependency)]
 public sealed class RtDEpicLootTableFix : BaseUnityPlugin {
